@@ -7,7 +7,7 @@ export LD_LIBRARY_PATH := $(CURDIR)/stubs/plcommpro:$(LD_LIBRARY_PATH)
 
 .PHONY: test example
 
-test:
+test: $(STUB)
 	dotnet build tests/ZKInBioConnector.Tests.csproj -c Release
 	mono $(XUNIT) tests/bin/Release/net48/ZKInBioConnector.Tests.dll -noshadow
 
