@@ -910,7 +910,7 @@ namespace ZKInBioConnector
                         tzid = Convert.ToInt32(row[6]);
                         password = row[2];
                         hasAccess = true;
-                        name = row[0];
+                        name = row[0].Trim();
                         byte[] buffer1 = new byte[bufsize];
                         if (GetDeviceData(h, ref buffer1[0], bufsize, "templatev10", "*", "Pin=" + dwEnrollNumber, "") >= 0)
                         {
@@ -1052,7 +1052,7 @@ namespace ZKInBioConnector
                                     tzid = Convert.ToInt32(row[6]);
                                     password = row[2];
                                     controlOpen = true;
-                                    Name = row[0];
+                                    Name = row[0].Trim();
 
                                     #region getTemplates
                                     DataTable fingerprintDataTable = GenerateFingerTable();
@@ -1199,7 +1199,7 @@ namespace ZKInBioConnector
                         tzid = Convert.ToInt32(row[6]);
                         password = row[2];
                         hasAccess = true;
-                        name = row[0];
+                        name = row[0].Trim();
                         // Fill fingerprint table here....
                         DataTable fingerprintTable = GenerateFingerTable();
                         if (getFingerPrints)
