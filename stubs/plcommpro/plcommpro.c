@@ -150,6 +150,17 @@ static int append(char *buffer, int buffersize, int *used, const char *text)
     return 0;
 }
 
+/* Appends a line of the shown fields: their names where r is NULL, else the values of row r. */
+static int append_line(char *buffer, int buffersize, int *used, int t, const int *shown, int n, const struct row *r)
+{
+    int i, result = 0;
+
+    for (i = 0; i < n; i++)
+        result |= append(buffer, buffersize, used, i ? "," : "")
+            | append(buffer, buffersize, used, r ? get(r, shown[i]) : tables[t].fields[shown[i]]);
+    return result | append(buffer, buffersize, used, "\r\n");
+}
+
 void *Connect(const char *parameters)
 {
     const char *start = strstr(parameters, "ipaddress=");
@@ -247,7 +258,7 @@ int GetDeviceData(void *h, char *buffer, int buffersize, const char *tablename, 
     const char *filter, const char *options)
 {
     struct panel *p = h;
-    int t = find_table(tablename), shown[MAX_FIELDS], n = 0, f, i, used = 0, count = 0, result = 0;
+    int t = find_table(tablename), shown[MAX_FIELDS], n = 0, f, used = 0, count = 0, result = 0;
     char *names, *name, *save, *text, *conditions[MAX_FIELDS];
     struct row *r;
 
@@ -266,18 +277,14 @@ int GetDeviceData(void *h, char *buffer, int buffersize, const char *tablename, 
         result = -1;
     pthread_mutex_lock(&lock);
     buffer[0] = 0;
-    for (i = 0; i < n && result == 0; i++)
-        result = append(buffer, buffersize, &used, i ? "," : "") | append(buffer, buffersize, &used, tables[t].fields[shown[i]]);
-    result |= append(buffer, buffersize, &used, "\r\n");
+    if (result == 0)
+        result = append_line(buffer, buffersize, &used, t, shown, n, NULL);
     for (r = p->rows[t]; r && result == 0; r = r->next)
-    {
-        if (!matches(r, conditions))
-            continue;
-        for (i = 0; i < n; i++)
-            result |= append(buffer, buffersize, &used, i ? "," : "") | append(buffer, buffersize, &used, get(r, shown[i]));
-        result |= append(buffer, buffersize, &used, "\r\n");
-        count++;
-    }
+        if (matches(r, conditions))
+        {
+            result = append_line(buffer, buffersize, &used, t, shown, n, r);
+            count++;
+        }
     pthread_mutex_unlock(&lock);
     free(names);
     free(text);
