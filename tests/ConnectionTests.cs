@@ -13,8 +13,12 @@ namespace ZKInBioConnector.Tests
             ZKInBioConnector connector = Panel.Create("127.0.1.1");
 
             Assert.True(connector.ConnectEthernet());
+            Assert.True(connector.CheckConnection());
+            Assert.True(connector.CheckConnect());
             Assert.True(connector.Disconnect());
             Assert.False(connector.Disconnect());
+            Assert.False(connector.CheckConnection());
+            Assert.False(connector.CheckConnect());
             Assert.False(Panel.Create("127.0.1.l").ConnectEthernet());
         }
 

@@ -30,6 +30,7 @@ namespace ZKInBioConnector.Tests
 
             DataTable fingers = (DataTable)connector.GetUserInfo(5).Rows[0]["Fingerprints"];
             Assert.Equal(new Object[] { 2, "TPL5" }, new[] { fingers.Rows[0]["FingerIndex"], fingers.Rows[0]["Template"] });
+            Assert.Equal(0, connector.GetUserInfo(9).Rows.Count);
 
             DataTable users = connector.GetAllUserInfo();
             Assert.Equal("5,6", Panel.Pins(users));
@@ -70,6 +71,7 @@ namespace ZKInBioConnector.Tests
             Assert.Equal("6", Panel.Pins(connector.GetAllUserInfoInbioDoors(false, 1)));
             Assert.Equal(0, connector.GetEnrollDataStr(5, 1, 1).Rows.Count);
             Assert.Equal(1, connector.GetEnrollDataStr(6, 1, 1).Rows.Count);
+            Assert.False(Panel.Create("127.0.2.l").DeleteEnrollData(6, 0));
         }
 
         [Fact]

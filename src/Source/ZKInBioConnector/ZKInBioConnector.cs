@@ -330,7 +330,7 @@ namespace ZKInBioConnector
         /// <returns></returns>
         public override bool CheckConnection()
         {
-            bool result = true;
+            bool result = false;
 
             int count = 0;
             int bufsize = 256;
@@ -349,7 +349,7 @@ namespace ZKInBioConnector
         /// <returns></returns>
         public Boolean CheckConnect()
         {
-            Boolean connected = true;
+            Boolean connected = false;
 
             int count = 0;
             int bufsize = 256;
@@ -656,8 +656,6 @@ namespace ZKInBioConnector
                     ConnectEthernet();
                 }
 
-                count = 0;
-
                 StartRealTimeReads();
 
                 if (count == 0)
@@ -930,7 +928,8 @@ namespace ZKInBioConnector
                             }
                         }
                     }
-                    table.Rows.Add(dwEnrollNumber.ToString(), unameTemp, password, tzid, hasAccess, name, fingerprintTable, true, 0, new DataTable(), new DataTable());
+                    if (hasAccess)
+                        table.Rows.Add(dwEnrollNumber.ToString(), unameTemp, password, tzid, hasAccess, name, fingerprintTable, true, 0, new DataTable(), new DataTable());
 
 
                     #endregion
@@ -942,6 +941,8 @@ namespace ZKInBioConnector
             }
             catch
             {
+                StartRealTimeReads();
+
                 _lastError = LastError.FindingInformation;
                 _lastErrorString = GetStringFromLastError();
                 ErrorConnectingDevice(this, new DeviceConnErrorEventArgs(_idDevice, _name, _ip, DateTime.Now, _lastErrorString));
