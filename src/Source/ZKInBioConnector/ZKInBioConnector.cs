@@ -197,7 +197,6 @@ namespace ZKInBioConnector
         public override bool ConnectEthernet()
         {
             bool result = false;
-            Int32 idwErrorCode = unchecked((int)0xFFF0BDC0);
 
             try
             {
@@ -332,7 +331,6 @@ namespace ZKInBioConnector
         {
             bool result = false;
 
-            int count = 0;
             int bufsize = 256;
             byte[] buffer = new byte[bufsize];
 
@@ -351,7 +349,6 @@ namespace ZKInBioConnector
         {
             Boolean connected = false;
 
-            int count = 0;
             int bufsize = 256;
             byte[] buffer = new byte[bufsize];
 
@@ -853,12 +850,10 @@ namespace ZKInBioConnector
                 DataTable table = GenerateUserInformationTable();
 
                 #region temporary variables
-                Int32 dwMachineNumber = -1;
                 String unameTemp = "";
                 String password = "";
                 Int32 tzid = -1;
                 Boolean hasAccess = false;
-                string group = "";
                 int bufsize = 8;
 
                 try
@@ -882,12 +877,7 @@ namespace ZKInBioConnector
                     DataTable fingerprintTable = GenerateFingerTable();
 
                     #region Get info and update structure
-                    int i = 0;
-                    String tempUID = string.Empty;
-                    int enrollnumber = -1;
                     String[] arrayUsers = null;
-                    int privilege = -1;
-                    Boolean enabled = false;
                     String name = string.Empty;
                     string result_response = Encoding.Default.GetString(buffer);
                     arrayUsers = result_response.Split('\r');
@@ -986,13 +976,10 @@ namespace ZKInBioConnector
                     DataTable table = GenerateUserInformationTable();
 
                     #region temporary variables
-                    Int32 dwMachineNumber = -1;
                     Int32 dwEnrollNumber = -1;
                     String unameTemp = "";
                     String password = "";
                     Int32 tzid = -1;
-                    Boolean hasAccess = false;
-                    string group = "";
                     int bufsize = 8;
 
                     try
@@ -1012,15 +999,10 @@ namespace ZKInBioConnector
                     byte[] buffer1 = new byte[bufsize];
                     #endregion
                     #region temporary variables
-                    bool returnResult = true;
-
                     if (GetDeviceData(h, ref buffer[0], bufsize, "userauthorize", "*", "AuthorizeDoorId=" + doorsInBio, "") >= 0)
                     {
-                        Int32 privilege = -1;
-                        String UID = string.Empty;
                         String Name = string.Empty;
 
-                        Int32 tz = -1;
                         bool controlOpen = false;
                         string response = Encoding.Default.GetString(buffer);
                         string[] user = response.Split('\r');
@@ -1062,8 +1044,6 @@ namespace ZKInBioConnector
                                     // records on the fly sometimes.
                                     if (getFingerPrints)
                                     {
-                                        String UIDTemp = String.Empty;
-                                        Int32 tzidTemp = -1;
                                         byte[] buffer4 = new byte[bufsize];
                                         if (GetDeviceData(h, ref buffer4[0], bufsize, "templatev10", "*", "Pin=" + dwEnrollNumber, "") >= 0)
                                         {
@@ -1133,13 +1113,11 @@ namespace ZKInBioConnector
                 DataTable table = GenerateUserInformationTable();
 
                 #region temporary variables
-                Int32 dwMachineNumber = -1;
                 Int32 dwEnrollNumber = -1;
                 String unameTemp = "";
                 String password = "";
                 Int32 tzid = -1;
                 Boolean hasAccess = false;
-                string group = "";
                 int bufsize = 8;
 
                 try
@@ -1174,12 +1152,7 @@ namespace ZKInBioConnector
                 if(retValue >= 0)
                 {
                     #region Get info and update structure
-                    int i = 0;
-                    String tempUID = string.Empty;
-                    int enrollnumber = -1;
                     String[] arrayUsers = null;
-                    int privilege = -1;
-                    Boolean enabled = false;
                     String name = string.Empty;
                     string result_response = Encoding.Default.GetString(buffer);
                     arrayUsers = result_response.Split('\r');
@@ -1449,12 +1422,6 @@ namespace ZKInBioConnector
                         string cardNo = row[3];
                         int eventType = Convert.ToInt32(row[4]);
                         int inOutState = Convert.ToInt32(row[5]);
-                        dwYear = -1;
-                        dwMonth = -1;
-                        dwDay = -1;
-                        dwHour = -1;
-                        dwMinute = -1;
-                        dwSecond = -1;
 
                         int temp = Convert.ToInt32(row[6]);
                         int baseDate = 2000;
@@ -1478,7 +1445,7 @@ namespace ZKInBioConnector
                         {
                             swipeDate = new DateTime(dwYear, dwMonth, dwDay, dwHour, dwMinute, dwSecond);
                         }
-                        catch (Exception exDate) { }
+                        catch (Exception) { }
 
                         if (dwEnrollNumber != 0)
                             dataTable.Rows.Add(dwEnrollNumber.ToString(), eventAddrNo, inOutState, dwWorkCode, swipeDate, cardNo, -1, eventType);
@@ -1598,7 +1565,7 @@ namespace ZKInBioConnector
             {
                 return false;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 _lastError = LastError.ErrorSetingBuffer;
                 _lastErrorString = GetStringFromLastError();
@@ -2073,7 +2040,6 @@ namespace ZKInBioConnector
         private Boolean ConnectEthernetWithoutRelease()
         {
             bool result = false;
-            Int32 idwErrorCode = unchecked((int)0xFFF0BDC0);
 
             try
             {
