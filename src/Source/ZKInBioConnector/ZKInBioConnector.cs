@@ -200,9 +200,7 @@ namespace ZKInBioConnector
 
             try
             {
-                String communicationPassword = CommunicationPassword;
-
-                String parameters = "protocol=TCP,ipaddress=" + Ip + ",port=4370,timeout=5000,passwd=" + communicationPassword;
+                String parameters = "protocol=TCP,ipaddress=" + Ip + ",port=4370,timeout=5000,passwd=" + CommunicationPassword;
 
                 if (IntPtr.Zero == h)
                     h = Connect(parameters);
@@ -253,7 +251,6 @@ namespace ZKInBioConnector
             try
             {
                 int result = 0;
-                int count = 0;
                 int bufsize = 256;
 
                 int eventAddrNo = 0;
@@ -264,8 +261,7 @@ namespace ZKInBioConnector
                 string[] arrayResult = null;
                 string[] row = null;
 
-                byte[] buffer = new byte[256];
-                bufsize = buffer.Length;
+                byte[] buffer = new byte[bufsize];
 
                 DateTime swipeDate = new DateTime();
                 if (h != IntPtr.Zero)
@@ -311,7 +307,6 @@ namespace ZKInBioConnector
                                 }
                             }
                         }
-                        count++;
                     }
                     catch (Exception)
                     {
@@ -1221,9 +1216,7 @@ namespace ZKInBioConnector
         {
             try
             {
-                Int32 dwValue = -1;
-
-                return dwValue;
+                return -1;
             }
             catch
             {
@@ -1239,9 +1232,7 @@ namespace ZKInBioConnector
         {
             try
             {
-                String version = String.Empty;
-
-                return version;
+                return String.Empty;
             }
             catch
             {
@@ -1258,9 +1249,7 @@ namespace ZKInBioConnector
         {
             try
             {
-                String productCode = string.Empty;
-
-                return productCode;
+                return string.Empty;
             }
             catch
             {
@@ -1508,7 +1497,7 @@ namespace ZKInBioConnector
 
                     string TempFlag = "";
 
-                    string TempValue = row[5].ToString();
+                    string TempValue = row[5];
 
                     string MachineNumber = "";
 
