@@ -68,7 +68,7 @@ namespace ZKInBioConnector
         private void RealTime_Elapsed(object sender, ElapsedEventArgs e)
         {
             realTime.Enabled = false;
-            proccessRtLog();
+            processRtLog();
             realTime.Enabled = true;
         }
         #region "Callbacks - SDK events"
@@ -242,10 +242,10 @@ namespace ZKInBioConnector
         }
         private void realTime_Tick(object sender, EventArgs e)
         {
-            proccessRtLog();
+            processRtLog();
         }
 
-        private void proccessRtLog()
+        private void processRtLog()
         {
             
             try
@@ -253,9 +253,9 @@ namespace ZKInBioConnector
                 int result = 0;
                 int bufsize = 256;
 
-                int eventAddrNo = 0;
+                int enrollNumber = 0;
                 int inOutState = 0;
-                int verifyModle = 0;
+                int verifyMode = 0;
 
                 string result_response = "";
                 string[] arrayResult = null;
@@ -290,19 +290,19 @@ namespace ZKInBioConnector
                                 if (row.Length > 2 && row[1] != "0")
                                 {
                                     swipeDate = Convert.ToDateTime(row[0]);
-                                    eventAddrNo = Convert.ToInt32(row[1]);
+                                    enrollNumber = Convert.ToInt32(row[1]);
                                     string cardNo = row[3];
                                     int eventType = Convert.ToInt32(row[4]);
                                     inOutState = Convert.ToInt32(row[5]);
-                                    verifyModle = Convert.ToInt32(row[6]);
+                                    verifyMode = Convert.ToInt32(row[6]);
                                     if (_inbioEventTrigger >=0 && eventType == _inbioEventTrigger)
                                     {
                                         LogMessage("Trigger event in all inbios in zone");
                                         InbioEventTriggerReceived(this, new InbioEventTriggerEventArgs(_idDevice, _name));
                                     }
-                                    if (eventAddrNo != 0 && eventType != 255)
+                                    if (enrollNumber != 0 && eventType != 255)
                                     {
-                                        UserVerify(this, new DeviceConnVerifyEventArgs(_idDevice, _name, _ip, eventAddrNo, verifyModle, swipeDate, inOutState, "-1", cardNo, -1, eventType));
+                                        UserVerify(this, new DeviceConnVerifyEventArgs(_idDevice, _name, _ip, enrollNumber, verifyMode, swipeDate, inOutState, "-1", cardNo, -1, eventType));
                                     }
                                 }
                             }
@@ -873,7 +873,7 @@ namespace ZKInBioConnector
 
                     #region Get info and update structure
                     String[] arrayUsers = null;
-                    String name = string.Empty;
+                    String cardNumber = string.Empty;
                     string result_response = Encoding.Default.GetString(buffer);
                     arrayUsers = result_response.Split('\r');
                     foreach (string user in arrayUsers)
@@ -893,7 +893,7 @@ namespace ZKInBioConnector
                         tzid = Convert.ToInt32(row[6]);
                         password = row[2];
                         hasAccess = true;
-                        name = row[0].Trim();
+                        cardNumber = row[0].Trim();
                         byte[] buffer1 = new byte[bufsize];
                         if (GetDeviceData(h, ref buffer1[0], bufsize, "templatev10", "*", "Pin=" + dwEnrollNumber, "") >= 0)
                         {
@@ -914,7 +914,7 @@ namespace ZKInBioConnector
                         }
                     }
                     if (hasAccess)
-                        table.Rows.Add(dwEnrollNumber.ToString(), unameTemp, password, tzid, hasAccess, name, fingerprintTable, true, 0, new DataTable(), new DataTable());
+                        table.Rows.Add(dwEnrollNumber.ToString(), unameTemp, password, tzid, hasAccess, cardNumber, fingerprintTable, true, 0, new DataTable(), new DataTable());
 
 
                     #endregion
@@ -996,19 +996,19 @@ namespace ZKInBioConnector
                     #region temporary variables
                     if (GetDeviceData(h, ref buffer[0], bufsize, "userauthorize", "*", "AuthorizeDoorId=" + doorsInBio, "") >= 0)
                     {
-                        String Name = string.Empty;
+                        String cardNumber = string.Empty;
 
                         bool controlOpen = false;
                         string response = Encoding.Default.GetString(buffer);
-                        string[] user = response.Split('\r');
-                        foreach (String userLine in user)
+                        string[] arrayAuthorizations = response.Split('\r');
+                        foreach (String authorization in arrayAuthorizations)
                         {
-                            String[] userLeft = userLine.Split(',');
+                            String[] authorizationRow = authorization.Split(',');
 
-                            if (userLeft.Length < 3 || userLeft[0].Contains("Pin"))
+                            if (authorizationRow.Length < 3 || authorizationRow[0].Contains("Pin"))
                                 continue;
 
-                            if (GetDeviceData(h, ref buffer1[0], bufsize, "user", "CardNo\tPin\tPassword\tGroup\tStartTime\tEndTime\tSuperAuthorize", "Pin=" + userLeft[0].Split('\n')[1], "") >= 0)
+                            if (GetDeviceData(h, ref buffer1[0], bufsize, "user", "CardNo\tPin\tPassword\tGroup\tStartTime\tEndTime\tSuperAuthorize", "Pin=" + authorizationRow[0].Split('\n')[1], "") >= 0)
                             {
 
                                 string result_response2 = Encoding.Default.GetString(buffer1);
@@ -1030,7 +1030,7 @@ namespace ZKInBioConnector
                                     tzid = Convert.ToInt32(row[6]);
                                     password = row[2];
                                     controlOpen = true;
-                                    Name = row[0].Trim();
+                                    cardNumber = row[0].Trim();
 
                                     #region getTemplates
                                     DataTable fingerprintDataTable = GenerateFingerTable();
@@ -1068,7 +1068,7 @@ namespace ZKInBioConnector
                                         }
                                     }
                                     if (hasUser)
-                                        table.Rows.Add(dwEnrollNumber.ToString(), unameTemp, password, tzid, controlOpen, Name, fingerprintDataTable, true, 0, new DataTable(), new DataTable());
+                                        table.Rows.Add(dwEnrollNumber.ToString(), unameTemp, password, tzid, controlOpen, cardNumber, fingerprintDataTable, true, 0, new DataTable(), new DataTable());
                                 }
 
                             }
@@ -1148,7 +1148,7 @@ namespace ZKInBioConnector
                 {
                     #region Get info and update structure
                     String[] arrayUsers = null;
-                    String name = string.Empty;
+                    String cardNumber = string.Empty;
                     string result_response = Encoding.Default.GetString(buffer);
                     arrayUsers = result_response.Split('\r');
                     foreach (string user in arrayUsers)
@@ -1168,7 +1168,7 @@ namespace ZKInBioConnector
                         tzid = Convert.ToInt32(row[6]);
                         password = row[2];
                         hasAccess = true;
-                        name = row[0].Trim();
+                        cardNumber = row[0].Trim();
                         // Fill fingerprint table here....
                         DataTable fingerprintTable = GenerateFingerTable();
                         if (getFingerPrints)
@@ -1192,7 +1192,7 @@ namespace ZKInBioConnector
                                 }
                             }
                         }
-                        table.Rows.Add(dwEnrollNumber.ToString(), unameTemp, password, tzid, hasAccess, name, fingerprintTable, true, 0, new DataTable(), new DataTable());
+                        table.Rows.Add(dwEnrollNumber.ToString(), unameTemp, password, tzid, hasAccess, cardNumber, fingerprintTable, true, 0, new DataTable(), new DataTable());
                     }
                     #endregion
                 }
@@ -1407,7 +1407,7 @@ namespace ZKInBioConnector
                         if (Convert.ToInt32(row[1]) == 0) continue;
 
                         dwEnrollNumber = Convert.ToInt32(row[1]);
-                        int eventAddrNo = Convert.ToInt32(row[2]);
+                        int verifyMode = Convert.ToInt32(row[2]);
                         string cardNo = row[3];
                         int eventType = Convert.ToInt32(row[4]);
                         int inOutState = Convert.ToInt32(row[5]);
@@ -1437,7 +1437,7 @@ namespace ZKInBioConnector
                         catch (Exception) { }
 
                         if (dwEnrollNumber != 0)
-                            dataTable.Rows.Add(dwEnrollNumber.ToString(), eventAddrNo, inOutState, dwWorkCode, swipeDate, cardNo, -1, eventType);
+                            dataTable.Rows.Add(dwEnrollNumber.ToString(), verifyMode, inOutState, dwWorkCode, swipeDate, cardNo, -1, eventType);
 
                     }
                 }
@@ -1479,14 +1479,14 @@ namespace ZKInBioConnector
                 bufsize = bufsize * 1024 * 1024;
                 byte[] buffer = new byte[bufsize];
                 string tabName = "templatev10";
-                string data = "Pin=" + dwEnrollNumber + "\tFingerID=" + dwBackupNumber;
+                string filter = "Pin=" + dwEnrollNumber + "\tFingerID=" + dwBackupNumber;
                 string options = "";
-                string filter = "";
+                string fieldNames = "";
 
                 // Fill fingerprint table here....
                 DataTable fingerprintTable = GenerateFingerStrTable();
 
-                GetDeviceData(h, ref buffer[0], bufsize, tabName, filter, data, options);
+                GetDeviceData(h, ref buffer[0], bufsize, tabName, fieldNames, filter, options);
                 String result_response = Encoding.Default.GetString(buffer);
                 String[] arrayFingers = result_response.Split('\r');
                 foreach (string template in arrayFingers)
