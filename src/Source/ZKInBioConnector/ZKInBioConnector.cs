@@ -894,11 +894,11 @@ namespace ZKInBioConnector
                         password = row[2];
                         hasAccess = true;
                         cardNumber = row[0].Trim();
-                        byte[] buffer1 = new byte[bufsize];
-                        if (GetDeviceData(h, ref buffer1[0], bufsize, "templatev10", "*", "Pin=" + dwEnrollNumber, "") >= 0)
+                        byte[] templateBuffer = new byte[bufsize];
+                        if (GetDeviceData(h, ref templateBuffer[0], bufsize, "templatev10", "*", "Pin=" + dwEnrollNumber, "") >= 0)
                         {
-                            String result_response1 = Encoding.Default.GetString(buffer1);
-                            String[] arrayFingers = result_response1.Split('\r');
+                            String templateResponse = Encoding.Default.GetString(templateBuffer);
+                            String[] arrayFingers = templateResponse.Split('\r');
                             foreach (string finger in arrayFingers)
                             {
                                 String[] rowF = finger.Split(',');
@@ -991,7 +991,7 @@ namespace ZKInBioConnector
                     }
                     bufsize = bufsize * 1024 * 1024;
                     byte[] buffer = new byte[bufsize];
-                    byte[] buffer1 = new byte[bufsize];
+                    byte[] userBuffer = new byte[bufsize];
                     #endregion
                     #region temporary variables
                     if (GetDeviceData(h, ref buffer[0], bufsize, "userauthorize", "*", "AuthorizeDoorId=" + doorsInBio, "") >= 0)
@@ -1008,11 +1008,11 @@ namespace ZKInBioConnector
                             if (authorizationRow.Length < 3 || authorizationRow[0].Contains("Pin"))
                                 continue;
 
-                            if (GetDeviceData(h, ref buffer1[0], bufsize, "user", "CardNo\tPin\tPassword\tGroup\tStartTime\tEndTime\tSuperAuthorize", "Pin=" + authorizationRow[0].Split('\n')[1], "") >= 0)
+                            if (GetDeviceData(h, ref userBuffer[0], bufsize, "user", "CardNo\tPin\tPassword\tGroup\tStartTime\tEndTime\tSuperAuthorize", "Pin=" + authorizationRow[0].Split('\n')[1], "") >= 0)
                             {
 
-                                string result_response2 = Encoding.Default.GetString(buffer1);
-                                string[] arrayUsers = result_response2.Split('\r');
+                                string userResponse = Encoding.Default.GetString(userBuffer);
+                                string[] arrayUsers = userResponse.Split('\r');
                                 foreach (string userArray in arrayUsers)
                                 {
                                     if (userArray.Contains("CardNo") || userArray.Contains("\0"))
@@ -1039,11 +1039,11 @@ namespace ZKInBioConnector
                                     // records on the fly sometimes.
                                     if (getFingerPrints)
                                     {
-                                        byte[] buffer4 = new byte[bufsize];
-                                        if (GetDeviceData(h, ref buffer4[0], bufsize, "templatev10", "*", "Pin=" + dwEnrollNumber, "") >= 0)
+                                        byte[] templateBuffer = new byte[bufsize];
+                                        if (GetDeviceData(h, ref templateBuffer[0], bufsize, "templatev10", "*", "Pin=" + dwEnrollNumber, "") >= 0)
                                         {
-                                            String result_response3 = Encoding.Default.GetString(buffer4);
-                                            String[] arrayFingers = result_response3.Split('\r');
+                                            String templateResponse = Encoding.Default.GetString(templateBuffer);
+                                            String[] arrayFingers = templateResponse.Split('\r');
                                             foreach (string finger in arrayFingers)
                                             {
                                                 string[] rowF = finger.Split(',');
@@ -1173,11 +1173,11 @@ namespace ZKInBioConnector
                         DataTable fingerprintTable = GenerateFingerTable();
                         if (getFingerPrints)
                         {
-                            byte[] buffer1 = new byte[bufsize];
-                            if (GetDeviceData(h, ref buffer1[0], bufsize, "templatev10", "*", "Pin=" + dwEnrollNumber, "") >= 0)
+                            byte[] templateBuffer = new byte[bufsize];
+                            if (GetDeviceData(h, ref templateBuffer[0], bufsize, "templatev10", "*", "Pin=" + dwEnrollNumber, "") >= 0)
                             {
-                                String result_response1 = Encoding.Default.GetString(buffer1);
-                                String[] arrayFingers = result_response1.Split('\r');
+                                String templateResponse = Encoding.Default.GetString(templateBuffer);
+                                String[] arrayFingers = templateResponse.Split('\r');
                                 foreach (string finger in arrayFingers)
                                 {
                                     String[] rowF = finger.Split(',');
